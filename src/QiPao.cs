@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class QiPao : MonoBehaviour {
+	[SerializeField]
+	ParticleSystem particleSystem;
+	void OnTriggerEnter(Collider other){
+		if (other.attachedRigidbody.GetComponent<Car> ().id == 0) {
+			particleSystem.Play ();
+		}
+	}
+
+	void OnTriggerExit(Collider other){
+		if (other.attachedRigidbody.GetComponent<Car> ().id == 0) {
+			particleSystem.Stop ();
+		}
+	}
+}
