@@ -17,6 +17,7 @@ public class FreeGiftTimer:MonoBehaviour
 
 	private void Start()
 	{
+		GetNetworkTime();
 	}
 
 	private void GetNetworkTime()
@@ -81,6 +82,7 @@ public class FreeGiftTimer:MonoBehaviour
 	
 	private void Update()
 	{
+		TimeBackwards();
 	}
 
 	private void OnApplicationPause()

@@ -21,6 +21,7 @@ public class GameInitialize : MonoBehaviour
 			gameOptionsMenu.CloseShadows();
 		else
 			gameOptionsMenu.OpenCloseFitShadows();
+		InvokeRepeating("SetLastMondayDateTime", 1f, 1f);
 	}
 
 	void SetLastMondayDateTime()

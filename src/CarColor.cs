@@ -1,0 +1,9 @@
+public enum CarColor
+{
+	White,
+	Red,
+	Blue,
+	Yellow,
+	Green,
+	Black
+}

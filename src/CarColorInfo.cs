@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CarColorInfo
+{
+	public CarColor carColor;
+	public Material material;
+}

@@ -1,0 +1,10 @@
+public enum DistrictName
+{
+	None,
+	A,
+	B,
+	C,
+	D,
+	E,
+	F
+}

@@ -1,0 +1,5 @@
+public enum DragDirection
+{
+	Horizontal,
+	Vertical
+}

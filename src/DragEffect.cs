@@ -1,0 +1,7 @@
+public enum DragEffect
+{
+	None,
+	InertiaAndSpring,
+	InertiaAndSpringAndCenter,
+	FastMove
+}

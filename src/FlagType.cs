@@ -1,0 +1,10 @@
+public enum FlagType
+{
+	SafePoint,
+	Heart,
+	Shotgun,
+	MachineGun,
+	RPG,
+	Grenade,
+	AK47
+}

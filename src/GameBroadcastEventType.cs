@@ -1,0 +1,11 @@
+public enum GameBroadcastEventType
+{
+	SuppliesHaveBeenPutToTheSafetyPoint,
+	SupplyPlaneCrashedInACertainAreaALargeNumberOfScatteredSupplies,
+	ACertainAreaIsFierceFighting,
+	SurvivorBeKilledWithGunDown,
+	SurvivorBeKilledWithExplosion,
+	SurvivorDrowned,
+	SurvivorDrowningBeKilledWithPoison,
+	TheSafetyPointChange
+}

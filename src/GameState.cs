@@ -1,0 +1,7 @@
+public enum GameState
+{
+	StandBy,
+	Start,
+	Pause,
+	End
+}

@@ -1,0 +1,10 @@
+public enum ParticleType
+{
+	Tree,
+	BulletSmoke,
+	Spark,
+	Explosion,
+	RocketSmoke,
+	SprayOfWater,
+	ItemBeHitParticle
+}
