@@ -685,5 +685,7 @@ public class LDrag : MonoBehaviour
 			case DragDirection.Vertical: movementTarget.localPosition = new Vector3(0, index * -separationDistance, 0); break;
 		}
 		nowIndex = index;
+		this.index = index;
+		fastMovePosition = movementTarget.localPosition;
 	}
 }

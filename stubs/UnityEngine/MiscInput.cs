@@ -1,0 +1,119 @@
+// Stand-in for Unity's UnityEngine.Input (keys, mouse, touches), Touch, TouchPhase and KeyCode; the host
+// feeds events through EngineHost.InputState and they show in the next frame, one change per key/finger.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityEngine
+{
+	public enum KeyCode { None = 0, Escape = 27, Q = 113, RightArrow = 275, LeftArrow = 276 }
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId;
+		public Vector2 position;
+		public TouchPhase phase;
+	}
+
+	public static class Input
+	{
+		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static readonly List<Touch> touchList = new List<Touch>();
+		internal static Touch[] touchArray = new Touch[0];
+		internal static bool mouseHeld, mouseDown, mouseUp;
+
+		public static Vector3 mousePosition { get; internal set; }
+		public static Touch[] touches { get { return (Touch[])touchArray.Clone(); } }
+		public static int touchCount { get { return touchArray.Length; } }
+		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
+	}
+}
+
+namespace EngineHost
+{
+	public static class InputState
+	{
+		struct Ev
+		{
+			public int kind, id;
+			public Vector3 pos;
+			public bool button;
+		}
+
+		static readonly List<Ev> queue = new List<Ev>();
+
+		public static void KeyDown(KeyCode k) { queue.Add(new Ev { kind = 0, id = (int)k }); }
+		public static void KeyUp(KeyCode k) { queue.Add(new Ev { kind = 1, id = (int)k }); }
+		public static void TouchBegin(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 2, id = fingerId, pos = pos }); }
+		public static void TouchMove(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 3, id = fingerId, pos = pos }); }
+		public static void TouchEnd(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 4, id = fingerId, pos = pos }); }
+		public static void Mouse(Vector3 pos, bool button0) { queue.Add(new Ev { kind = 5, pos = pos, button = button0 }); }
+
+		internal static void Clear()
+		{
+			queue.Clear();
+			Input.held.Clear();
+			Input.down.Clear();
+			Input.up.Clear();
+			Input.touchList.Clear();
+			Input.touchArray = new Touch[0];
+			Input.mouseHeld = Input.mouseDown = Input.mouseUp = false;
+		}
+
+		// Makes the queued events this frame's input state.
+		internal static void Latch()
+		{
+			Input.down.Clear();
+			Input.up.Clear();
+			Input.mouseDown = Input.mouseUp = false;
+			List<Touch> touches = Input.touchList;
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+			for (int i = 0; i < touches.Count; i++)
+			{
+				Touch t = touches[i];
+				t.phase = TouchPhase.Stationary;
+				touches[i] = t;
+			}
+			HashSet<long> changed = new HashSet<long>();
+			int n = 0;
+			for (; n < queue.Count; n++)
+			{
+				Ev e = queue[n];
+				if (!changed.Add(e.kind < 2 ? e.id : e.kind < 5 ? 100000L + e.id : -1L))
+					break;
+				KeyCode k = (KeyCode)e.id;
+				if (e.kind == 0 && Input.held.Add(k))
+					Input.down.Add(k);
+				else if (e.kind == 1 && Input.held.Remove(k))
+					Input.up.Add(k);
+				else if (e.kind == 5)
+				{
+					Input.mousePosition = e.pos;
+					Input.mouseDown = e.button && !Input.mouseHeld;
+					Input.mouseUp = !e.button && Input.mouseHeld;
+					Input.mouseHeld = e.button;
+				}
+				else if (e.kind >= 2)
+				{
+					int i = touches.FindIndex(t => t.fingerId == e.id);
+					if (e.kind == 2)
+						touches.Add(new Touch { fingerId = e.id, position = e.pos, phase = TouchPhase.Began });
+					else if (i >= 0)
+					{
+						Touch t = touches[i];
+						t.position = e.pos;
+						t.phase = e.kind == 3 ? TouchPhase.Moved : TouchPhase.Ended;
+						touches[i] = t;
+					}
+				}
+			}
+			queue.RemoveRange(0, n);
+			Input.touchArray = touches.ToArray();
+		}
+	}
+}
