@@ -31,6 +31,7 @@ public class Car : MonoBehaviour
 		carAudio = GetComponent<CarAudio>();
 		simpleCarController = GetComponent<SimpleCarController>();
 		fireControlSystem = GetComponentInChildren<FireControlSystem>();
+		personSpeak = GameObject.FindWithTag("PersonSpeak").GetComponent<PersonSpeak>();
 
 		id = gameManager.GetID(!isAI);
 		hp = maxHp;
@@ -42,7 +43,6 @@ public class Car : MonoBehaviour
 		else
 		{
 			tag = "Player";
-			personSpeak = GameObject.FindWithTag("PersonSpeak").GetComponent<PersonSpeak>();
 			GetComponent<CarChangeColor>().ChangeColor(PlayerInformation.usingCarColor);
 		}
 	}
@@ -75,7 +75,7 @@ public class Car : MonoBehaviour
 		if(isAI && gameManager.IsMyID(attackerId))
 		{
 			gameManager.PlayerKill();
-			GameObject.FindWithTag("PersonSpeak").GetComponent<PersonSpeak>().PlayKill();
+			personSpeak.PlayKill();
 		}
 		GamePool.explosionPool.Spawn(transform.position, Vector3.zero).GetComponent<ParticleControl>().Active();
 		carAudio.PlayExplosion();

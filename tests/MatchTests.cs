@@ -68,7 +68,8 @@ namespace Tests
 		[Fact]
 		public void RivalsComeAndSurvivorsFallWithBroadcasts()
 		{
-			string output = HostRun.Run(TankPrefs(), "wait 2", "click StartButton", "key left down", "wait 240");
+			string[] commands = new[] { "wait 2", "click StartButton", "key left down" }.Concat(Enumerable.Repeat("wait 10", 24)).ToArray();
+			string output = HostRun.Run(TankPrefs(), commands);
 			int[] counts = Regex.Matches(output, "label SurvivorCount: (\\d+)").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 			Assert.True(counts.Last() < 80, "survivors left: " + counts.Last());
 			Assert.Matches("label Hp: \\d+/(?!500\\b)\\d+", output);
@@ -109,7 +110,7 @@ namespace Tests
 			Assert.Equal("> wait 10\nbuttons: ResumeButton", After(output, "wait 10").Trim());
 			Assert.Contains("label SurvivorCount: 100", After(output, "click ResumeButton"));
 			Assert.Contains("PauseButton", Buttons(After(output, "click ResumeButton")));
-			Assert.Contains("label Hp:", After(output, "wait 30"));
+			Assert.Matches("label SurvivorCount: 9\\d", After(output, "wait 30"));
 		}
 
 		[Fact]
