@@ -45,9 +45,15 @@ namespace Host
 					Console.WriteLine("exit");
 			}
 			Console.Out.Flush();
-			Environment.Exit(0);
+			PlayerPrefs.Save();
+			Exit(0);
 			return 0;
 		}
+
+		// Ends the process at once, as a player quits: Mono's orderly shutdown can hang on a worker thread that is
+		// still inside a web request (FreeGiftTimer's network time), so the prefs are saved above instead.
+		[System.Runtime.InteropServices.DllImport("libc", EntryPoint = "_exit")]
+		static extern void Exit(int status);
 
 		// Runs one command; false when it is not understood.
 		static bool Run(string[] c)
