@@ -58,7 +58,7 @@ namespace Tests
 		static void Post(int port, string method, string field, string id, int score)
 		{
 			using (WebClient w = new WebClient())
-				w.UploadValues("http://127.0.0.1:" + port + "/carsbattle_rank.php", new NameValueCollection {
+				w.UploadValues("http://127.0.0.1:" + port + "/rank.php", new NameValueCollection {
 					{ "hash", "hashcode" }, { "method", method }, { "id", id }, { field, score.ToString() } });
 		}
 

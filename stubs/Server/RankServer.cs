@@ -1,4 +1,4 @@
-// Stand-in for the game's online rank server (carsbattle_rank.php) and for the NIST time page (actualtime.cgi):
+// Stand-in for the game's online rank server and for the NIST time page (actualtime.cgi):
 // one loopback HTTP server that the game reaches through the http_proxy setting. State lives in memory.
 // Usage: RankServer.exe [--port N]   (0 or none = a free port; prints "listening on <port>" first)
 using System;
