@@ -7,4 +7,5 @@ if ! command -v mono >/dev/null || ! command -v mcs >/dev/null; then
 fi
 dotnet build Game.slnx -v q -nologo
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
-mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Tests.dll -parallel all -noshadow "$@"
+mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Tests.dll -parallel all -noshadow -xml tests/bin/results.xml "$@"
+python3 -c "import xml.etree.ElementTree as E; a = E.parse('tests/bin/results.xml').getroot().find('assembly'); print(a.get('passed') + ' passed, ' + a.get('failed') + ' failed')"
