@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 
 namespace Tests
 {
@@ -36,8 +38,21 @@ namespace Tests
 
 		public static string RunEnv(string prefsDir, string[] env, params string[] commands)
 		{
+			return Start(prefsDir, env, false, commands);
+		}
+
+		// The start with http_proxy at the server's port, each command sent once the previous one has printed and
+		// given a moment of real time: network calls run on worker threads in real time while `wait` runs at full speed.
+		public static string RunOnline(string prefsDir, int port, params string[] commands)
+		{
+			return Start(prefsDir, new[] { "http_proxy=http://127.0.0.1:" + port }, true, commands);
+		}
+
+		static string Start(string prefsDir, string[] env, bool paced, string[] commands)
+		{
 			ProcessStartInfo info = Mono(Path.Combine(binDir, "Game.exe") + " --seed 1");
 			info.RedirectStandardInput = true;
+			info.StandardOutputEncoding = Encoding.UTF8;
 			info.EnvironmentVariables["GAME_PREFS_DIR"] = prefsDir;
 			info.EnvironmentVariables["LANG"] = "en_US.UTF-8";
 			info.EnvironmentVariables.Remove("http_proxy");
@@ -46,21 +61,29 @@ namespace Tests
 				int i = e.IndexOf('=');
 				info.EnvironmentVariables[e.Substring(0, i)] = e.Substring(i + 1);
 			}
+			StringBuilder output = new StringBuilder();
+			string err = null;
+			int prints = 0;
 			using (Process p = Process.Start(info))
 			{
-				string err = null;
+				p.OutputDataReceived += (s, a) => { lock (output) output.Append(a.Data).Append('\n'); if (a.Data != null && a.Data.StartsWith("buttons:")) Interlocked.Increment(ref prints); };
 				p.ErrorDataReceived += (s, a) => { if (a.Data != null) err += a.Data + "\n"; };
+				p.BeginOutputReadLine();
 				p.BeginErrorReadLine();
-				foreach (string c in commands)
-					p.StandardInput.WriteLine(c);
-				p.StandardInput.WriteLine("quit");
+				for (int i = 0; i <= commands.Length; i++)
+				{
+					for (int t = 0; paced && t < 1500 && prints <= i && !p.HasExited; t++)
+						Thread.Sleep(20);
+					if (paced)
+						Thread.Sleep(700);
+					p.StandardInput.WriteLine(i < commands.Length ? commands[i] : "quit");
+				}
 				p.StandardInput.Close();
-				string output = p.StandardOutput.ReadToEnd();
 				if (!p.WaitForExit(300000))
 					p.Kill();
 				p.WaitForExit();
-				return output + err;
 			}
+			return output + err;
 		}
 
 		public static Process StartServer(out int port)

@@ -22,39 +22,6 @@ namespace Tests
 	{
 		const string Failed = "label Connecting: Connection fails, please retry";
 
-		// The start with http_proxy set, each command sent once the previous one has printed and given a moment of
-		// real time: the game's network calls run on worker threads in real time while `wait` runs frames at full speed.
-		static string RunOnline(string dir, int port, params string[] commands)
-		{
-			ProcessStartInfo info = new ProcessStartInfo("mono", "--debug \"" + Path.Combine(Path.GetDirectoryName(typeof(HostRun).Assembly.Location), "Game.exe") + "\" --seed 1");
-			info.UseShellExecute = false;
-			info.RedirectStandardInput = info.RedirectStandardOutput = info.RedirectStandardError = true;
-			info.StandardOutputEncoding = Encoding.UTF8;
-			info.EnvironmentVariables["GAME_PREFS_DIR"] = dir;
-			info.EnvironmentVariables["LANG"] = "en_US.UTF-8";
-			info.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:" + port;
-			StringBuilder output = new StringBuilder();
-			int prints = 0;
-			using (Process p = Process.Start(info))
-			{
-				p.OutputDataReceived += (s, a) => { lock (output) output.Append(a.Data).Append('\n'); if (a.Data != null && a.Data.StartsWith("buttons:")) Interlocked.Increment(ref prints); };
-				p.ErrorDataReceived += (s, a) => { };
-				p.BeginOutputReadLine();
-				p.BeginErrorReadLine();
-				for (int i = 0; i <= commands.Length; i++)
-				{
-					for (int t = 0; t < 1500 && prints <= i && !p.HasExited; t++)
-						Thread.Sleep(20);
-					Thread.Sleep(700);
-					p.StandardInput.WriteLine(i < commands.Length ? commands[i] : "quit");
-				}
-				if (!p.WaitForExit(60000))
-					p.Kill();
-				p.WaitForExit();
-			}
-			return output.ToString();
-		}
-
 		static void Post(int port, string method, string field, string id, int score)
 		{
 			using (WebClient w = new WebClient())
@@ -86,7 +53,7 @@ namespace Tests
 			try
 			{
 				string dir = HostRun.NewPrefsDir();
-				string o = RunOnline(dir, port, "wait 1", "click GiftButton", "click BigCoinButton", "wait 1.5");
+				string o = HostRun.RunOnline(dir, port, "wait 1", "click GiftButton", "click BigCoinButton", "wait 1.5");
 				int coins = int.Parse(Regex.Match(Step(o, 3), @"label GiftCount: \+(\d+)").Groups[1].Value);
 				Assert.InRange(coins, 150, 399);
 				Assert.Contains("label GiftMoney: " + coins, Step(o, 4));
@@ -116,7 +83,7 @@ namespace Tests
 				string dir = HostRun.NewPrefsDir();
 				File.WriteAllText(Path.Combine(dir, "prefs.txt"), "int\tSurviveQuantity\t35\nint\tWeekSurviveQuantity\t5\nint\tTotalKillsQuantity\t45\n"
 					+ "string\tLastMondayDateTime\t" + DateTime.Now.Date.AddDays(-21).ToString(new CultureInfo("en-US")) + "\n");
-				string o = RunOnline(dir, port, "click LeaderboardButton", "wait 0.5", "click TotalSurviveButton", "wait 0.5",
+				string o = HostRun.RunOnline(dir, port, "click LeaderboardButton", "wait 0.5", "click TotalSurviveButton", "wait 0.5",
 					"click LeaderboardBackButton", "click LeaderboardButton", "click WeekSurviveButton", "wait 0.5",
 					"click TotalKilledButton", "wait 0.5");
 				Assert.Contains(Failed, Step(o, 1) + Step(o, 2));
@@ -150,7 +117,7 @@ namespace Tests
 		[Fact]
 		public void ServerDownShowsConnectionFailedOnEveryBoardAndKeepsRunning()
 		{
-			string o = RunOnline(HostRun.NewPrefsDir(), HostRun.FreePort(), "click LeaderboardButton", "wait 0.5", "click WeekSurviveButton",
+			string o = HostRun.RunOnline(HostRun.NewPrefsDir(), HostRun.FreePort(), "click LeaderboardButton", "wait 0.5", "click WeekSurviveButton",
 				"wait 0.5", "click TotalKilledButton", "wait 0.5", "click LeaderboardBackButton", "wait 1", "show");
 			Assert.Contains(Failed, Step(o, 1) + Step(o, 2));
 			Assert.Contains(Failed, Step(o, 3) + Step(o, 4));
