@@ -67,10 +67,6 @@ namespace Host
 			}
 		}
 
-		void WireCombat()
-		{
-		}
-
 		// A pooled projectile: a trigger box stretched backwards so a fast shot cannot skip a car body between steps.
 		GameObject Shot(string name, Vector3 size)
 		{
