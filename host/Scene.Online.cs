@@ -1,5 +1,6 @@
-// Online parts: GameNetwork (rank server) with the FreeGiftTimer (network time), the free gift menu and the
-// leaderboard menu with its three boards, row prefab and personal page. All menus closed at first.
+// Online parts: GameNetwork (rank server) with the FreeGiftTimer (network time), the free gift menu (its main-menu
+// button shows once the gift is due, else the time left) and the leaderboard menu with its three boards, row prefab
+// and personal page. All menus closed at first.
 using UnityEngine;
 
 namespace Host
@@ -79,7 +80,8 @@ namespace Host
 		void WireOnline()
 		{
 			GameMainMenu menu = mainMenu.GetComponent<GameMainMenu>();
-			Button(mainMenu, "GiftButton", giftMenu.OpenMenu, menu.CloseMenu);
+			Add<FreeGiftButton>(mainMenu, "giftButton", Button(mainMenu, "GiftButton", giftMenu.OpenMenu, menu.CloseMenu),
+				"leftTime_UILabel", Label(mainMenu, "GiftTime"));
 			Button(mainMenu, "LeaderboardButton", leaderboardMenu.OpenMenu, menu.CloseMenu);
 			Button(leaderboardMenu.gameObject, "LeaderboardBackButton", leaderboardMenu.CloseMenu, menu.OpenMenu);
 		}

@@ -53,14 +53,24 @@ namespace Tests
 			try
 			{
 				string dir = HostRun.NewPrefsDir();
-				string o = HostRun.RunOnline(dir, port, "wait 1", "click GiftButton", "click BigCoinButton", "wait 1.5");
-				int coins = int.Parse(Regex.Match(Step(o, 3), @"label GiftCount: \+(\d+)").Groups[1].Value);
+				// The button shows once the network time has come, in real time (a few paced waits).
+				string o = HostRun.RunOnline(dir, port, "wait 1", "wait 1", "wait 1", "click GiftButton", "click BigCoinButton", "wait 1.5",
+					"click GiftBackButton");
+				Assert.DoesNotContain("GiftButton", Step(o, 0));
+				int coins = int.Parse(Regex.Match(Step(o, 5), @"label GiftCount: \+(\d+)").Groups[1].Value);
 				Assert.InRange(coins, 150, 399);
-				Assert.Contains("label GiftMoney: " + coins, Step(o, 4));
-				Assert.Contains("GiftBackButton", Step(o, 4));
+				Assert.Contains("label GiftMoney: " + coins, Step(o, 6));
+				Assert.Contains("GiftBackButton", Step(o, 6));
+				Assert.Matches("label GiftTime: 2:59:5\\d\n", Step(o, 7));
+				Assert.DoesNotContain("GiftButton", Step(o, 7).Replace("click GiftBackButton", ""));
 				string prefs = StoreTests.Prefs(dir);
 				Assert.Contains("int\tMoney\t" + coins + "\n", prefs);
 				Assert.Matches("string\tTheLastGotFreeGiftDateTime\t[^\n]*" + DateTime.Now.Year, prefs);
+
+				// A restart before the three hours are up counts down from the saved time and shows no gift button.
+				o = HostRun.RunOnline(dir, port, "wait 1", "wait 1", "wait 1");
+				Assert.Matches("label GiftTime: 2:59:\\d\\d\n", o);
+				Assert.DoesNotContain("GiftButton", o);
 			}
 			finally
 			{
@@ -123,6 +133,7 @@ namespace Tests
 			Assert.Contains(Failed, Step(o, 3) + Step(o, 4));
 			Assert.Contains(Failed, Step(o, 5) + Step(o, 6));
 			Assert.Contains("LeaderboardButton", Step(o, 9));
+			Assert.DoesNotContain("GiftButton", o);
 		}
 
 		static GameObject Find(string name)
