@@ -28,18 +28,18 @@ namespace Host
 				"explosion", Particle(ParticleType.Explosion), "rocketSmoke", Particle(ParticleType.RocketSmoke),
 				"sprayOfWater", Particle(ParticleType.SprayOfWater), "rocket", rocket, "bullet", bullet);
 
-			// Weapons (placeholder stats: short fights) and the pickups that hand them out.
+			// Weapons (placeholder stats: short fights, a rival falls to 2-5 bullets) and the pickups that hand them out.
 			GameObject grenade = Prefab("Grenade");
 			Add<Grenade>(grenade, "areaDamage", areaDamage);
 			GameObject depot = Obj("WeaponsAndItemsDepot");
 			depot.tag = "WeaponsAndItemsDepot";
 			WeaponsAndItemsDepot d = Add<WeaponsAndItemsDepot>(depot,
-				"pistolWeapon", Weapon(WeaponType.Pistol, 40, 3, 2, 6, 0.5f, 2),
-				"shotgunWeapon", Weapon(WeaponType.Shotgun, 30, 5, 1, 4, 1, 2),
-				"machineGunWeapon", Weapon(WeaponType.MachineGun, 50, 4, 1, 20, 0.15f, 3),
-				"rpgWeapon", Weapon(WeaponType.RPG, 60, 2, 1, 2, 1.5f, 2),
-				"grenadeWeapon", Weapon(WeaponType.Grenade, 30, 3, 1, 3, 1.5f, 2, grenade),
-				"ak47Weapon", Weapon(WeaponType.AK47, 50, 3, 1, 8, 0.4f, 2),
+				"pistolWeapon", Weapon(WeaponType.Pistol, 40, 3, 2, 6, 0.5f, 2, 5),
+				"shotgunWeapon", Weapon(WeaponType.Shotgun, 30, 5, 1, 4, 1, 2, 5),
+				"machineGunWeapon", Weapon(WeaponType.MachineGun, 50, 4, 1, 20, 0.15f, 3, 5),
+				"rpgWeapon", Weapon(WeaponType.RPG, 60, 2, 1, 2, 1.5f, 2, 15),
+				"grenadeWeapon", Weapon(WeaponType.Grenade, 30, 3, 1, 3, 1.5f, 2, 15, grenade),
+				"ak47Weapon", Weapon(WeaponType.AK47, 50, 3, 1, 8, 0.4f, 2, 5),
 				"heartItem", Item("HeartItem", GameItemType.Heart, WeaponType.None, FlagType.Heart),
 				"shotgunItem", Item("ShotgunItem", GameItemType.Weapon, WeaponType.Shotgun, FlagType.Shotgun),
 				"machineGunItem", Item("MachineGunItem", GameItemType.Weapon, WeaponType.MachineGun, FlagType.MachineGun),
@@ -88,7 +88,7 @@ namespace Host
 		}
 
 		GameObject Weapon(WeaponType type, int range, float accuracy, int bandolier, int rounds, float interval, float reload,
-			GameObject grenade = null)
+			int damage, GameObject grenade = null)
 		{
 			GameObject w = Prefab(type.ToString());
 			GameObject model = Obj("Model", w);
@@ -96,7 +96,7 @@ namespace Host
 			Add<WeaponAudio>(w, "fire", Clip(type + "Fire", 0.5f), "dryFire", click, "clipOut", click, "clipIn", click,
 				"slidePull", click, "slideRelease", click, "chain", click);
 			Add<Weapon>(w, "weaponType", type, "range", range, "accuracy", accuracy, "maxBandolier", bandolier,
-				"ammunitionQuantityPerBandolier", rounds, "shotInterval", interval, "reloadingTime", reload, "damage", 1,
+				"ammunitionQuantityPerBandolier", rounds, "shotInterval", interval, "reloadingTime", reload, "damage", damage,
 				"firePoint", Obj("FirePoint", w, new Vector3(0, 0, 1.5f)).transform,
 				"myMeshRenderer", model.AddComponent<MeshRenderer>(), "grenadePrefab", grenade);
 			return w;

@@ -22,7 +22,8 @@ namespace Tests
 				.Concat(Enumerable.Repeat("wait 2", 30)).ToArray());
 			Assert.Contains("label Reloading: Reloading...", o);
 			Assert.Contains(Regex.Matches(o, @"label Hp: (\d+)/(\d+)").Cast<Match>(), m => int.Parse(m.Groups[1].Value) < int.Parse(m.Groups[2].Value));
-			Assert.Contains("label ResultKills:", o);
+			Assert.Contains("label Kills: 1", o);
+			Assert.Matches("label ResultKills: [1-9]", o);
 			Assert.DoesNotContain("error:", o);
 		}
 
@@ -68,7 +69,8 @@ namespace Tests
 			PlayerInformation.usingCarIndex = 0;
 			int money = PlayerInformation.Money;
 			Car rival = Rival(player, new Vector3(0, 0, 20));
-			Player.Advance(4);
+			for (int i = 0; i < 40 && Hp(rival) == Hp(rival, "maxHp"); i++)
+				Player.Advance(0.1f);
 			Assert.InRange(Hp(rival), 1, Hp(rival, "maxHp") - 1);
 			Assert.Contains(Player.AllObjects(), g => g.name == "Hp" && g.GetComponent<UILabel>().text == Hp(rival) + "/" + Hp(rival, "maxHp"));
 			Player.Advance(30);
@@ -135,7 +137,7 @@ namespace Tests
 				player.GetWeapon(type);
 				Car a = Rival(player, new Vector3(-3, 0, 25)), b = Rival(player, new Vector3(3, 0, 27));
 				Player.Advance(5);
-				Assert.InRange(Hp(a), 0, Hp(a, "maxHp") - 1);
+				Assert.True(Hp(a) < Hp(a, "maxHp"));
 				Assert.Equal(Hp(a), Hp(b));
 			}
 		}

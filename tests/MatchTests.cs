@@ -146,8 +146,10 @@ namespace Tests
 			Assert.Contains("label Win:   W I N", output);
 			string result = After(output, "click WinOkButton");
 			Assert.Contains("label Rank: #1", result);
-			Assert.Contains("label ResultMoney: +300", result);
-			Assert.Contains("int\tMoney\t300", File.ReadAllText(Path.Combine(prefs, "prefs.txt")));
+			// 300 coins for the win and one for each kill on the way (the tank's kill pay).
+			int money = 300 + int.Parse(Regex.Match(result, "label ResultKills: (\\d+)").Groups[1].Value);
+			Assert.Contains("label ResultMoney: +" + money, result);
+			Assert.Contains("int\tMoney\t" + money, File.ReadAllText(Path.Combine(prefs, "prefs.txt")));
 			Assert.Contains("StartButton", Buttons(After(output, "click BackButton")));
 		}
 	}
