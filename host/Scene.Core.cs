@@ -40,8 +40,8 @@ namespace Host
 			GameObject start = Button(mainMenu, "StartButton", () => gameManager.GameStart());
 			start.SetActive(false);
 			Add<GameMainMenu>(mainMenu, "startGameButton", start,
-				"gameName_cn", go(Label(mainMenu, "GameName_cn", "汽车大战")),
-				"gameName_en", go(Label(mainMenu, "GameName_en", "Car Battle")));
+				"gameName_cn", go(Label(mainMenu, "GameName_cn", "标题")),
+				"gameName_en", go(Label(mainMenu, "GameName_en", "Title")));
 
 			// Options menu (closed at first): on/off toggles whose look UIButtonEffect sets.
 			GameObject options = Obj("OptionsMenu", uiRoot);

@@ -2,8 +2,5 @@ public enum CarColor
 {
 	White,
 	Red,
-	Blue,
-	Yellow,
-	Green,
-	Black
+	Blue
 }

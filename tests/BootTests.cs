@@ -19,7 +19,7 @@ namespace Tests
 			string early = output.Substring(0, output.IndexOf("> wait 1"));
 			Assert.DoesNotContain("StartButton", Buttons(early));
 			Assert.Contains("StartButton", Buttons(output));
-			Assert.Contains("label GameName_en: Car Battle", output);
+			Assert.Contains("label GameName_en: Title", output);
 			Assert.Contains("label Hp: ", output);
 			Assert.DoesNotContain("error:", output);
 		}
@@ -29,11 +29,11 @@ namespace Tests
 		{
 			string prefs = HostRun.NewPrefsDir();
 			string zh = HostRun.RunEnv(prefs, new[] { "LANG=zh_CN.UTF-8" }, "show");
-			Assert.Contains("label GameName_cn: 汽车大战", zh);
-			Assert.DoesNotContain("Car Battle", zh);
+			Assert.Contains("label GameName_cn: 标题", zh);
+			Assert.DoesNotContain("GameName_en", zh);
 			string again = HostRun.RunEnv(prefs, new[] { "LANG=en_US.UTF-8" }, "show");
-			Assert.Contains("label GameName_cn: 汽车大战", again);
-			Assert.DoesNotContain("Car Battle", again);
+			Assert.Contains("label GameName_cn: 标题", again);
+			Assert.DoesNotContain("GameName_en", again);
 		}
 
 		[Fact]

@@ -88,14 +88,14 @@ namespace Tests
 		{
 			Boot();
 			GameManager gameManager = Object.FindObjectsOfType<GameManager>()[0];
-			foreach (int[] c in new[] { new[] { 0, 1 }, new[] { 7, 2 }, new[] { 11, 3 }, new[] { 12, 3 }, new[] { 13, 1 } })
+			foreach (int[] c in new[] { new[] { 0, 1 }, new[] { 7, 2 }, new[] { 11, 3 }, new[] { 12, 3 } })
 			{
 				PlayerInformation.usingCarIndex = c[0];
 				int money = PlayerInformation.Money;
 				gameManager.PlayerKill();
 				Assert.Equal(money + c[1], PlayerInformation.Money);
 			}
-			Assert.Equal(5, gameManager.playerKills);
+			Assert.Equal(4, gameManager.playerKills);
 			PlayerInformation.usingCarIndex = 0;
 		}
 

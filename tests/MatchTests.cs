@@ -83,22 +83,14 @@ namespace Tests
 			string[] commands = new[] { "wait 2", "click StartButton", "key left down", "wait 180" }
 				.Concat(Enumerable.Range(0, 12).SelectMany(i => new[] { "wait 5", "show" })).ToArray();
 			string output = HostRun.Run(TankPrefs(), commands);
-			string[] shows = output.Split(new[] { "> show\n" }, System.StringSplitOptions.None).Skip(1).ToArray();
+			string[] shows = output.Split(new[] { "> show\n" }, System.StringSplitOptions.None).Skip(1).Select(s => s.Substring(0, s.IndexOf("> "))).ToArray();
 			int warned = System.Array.FindIndex(shows, s => s.Contains("label Warning: Leave the poison gas!"));
 			Assert.True(warned >= 0, "no warning");
 			Assert.Contains(shows.Skip(warned + 1), s => s.Contains("label SurvivorCount:") && !s.Contains("label Warning:"));
-			int[] hp = Regex.Matches(output, "label Hp: (\\d+)/500").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-			Assert.True(hp.Last() <= hp.First() - 10, "hp " + hp.First() + " -> " + hp.Last());
-		}
-
-		[Fact]
-		public void ACarThatDrivesIntoTheSeaDrowns()
-		{
-			// Straight on from the born point the car leaves the island within a minute, barely scratched.
-			string output = HostRun.Run(TankPrefs(), "wait 2", "click StartButton", "wait 60");
-			Assert.Contains("label Rank: #", output);
-			int[] hp = Regex.Matches(output, "label Hp: (\\d+)/500").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-			Assert.True(hp.Min() > 400);
+			// Between two looks with the warning on and no rival's hp bar in sight, the gas alone takes 1 hp a second.
+			int[] hp = shows.Select(s => s.Contains("label Warning:") && Regex.Matches(s, "label Hp: ").Count == 1
+				? int.Parse(Regex.Match(s, "label Hp: (\\d+)/500").Groups[1].Value) : -1).ToArray();
+			Assert.Contains(Enumerable.Range(1, hp.Length - 1), i => hp[i - 1] > 0 && hp[i] > 0 && hp[i - 1] - hp[i] == 5);
 		}
 
 		[Fact]
@@ -116,10 +108,11 @@ namespace Tests
 		[Fact]
 		public void GameOverShowsTheResultSavesItAndGoesBackToTheMenu()
 		{
-			string prefs = HostRun.NewPrefsDir();
-			File.WriteAllText(Path.Combine(prefs, "prefs.txt"), "int\tTutorialFinished\t1\n");
+			// Straight on from the born point the car leaves the island within a minute and drowns, barely scratched.
+			string prefs = TankPrefs();
 			string output = HostRun.Run(prefs, "wait 2", "click StartButton", "wait 60", "click BackButton", "wait 2", "show");
 			string result = After(output, "wait 60");
+			Assert.True(Regex.Matches(output, "label Hp: (\\d+)/500").Cast<Match>().All(m => int.Parse(m.Groups[1].Value) > 400));
 			Assert.Matches("label Rank: #9\\d", result);
 			Assert.Contains("label ResultKills: ", result);
 			Assert.Contains("label ResultMoney: +", result);

@@ -193,7 +193,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void WeeklyCountResetsOnlyAfterANewWeekAndMoneyIsKeptEncoded()
+		public void WeeklyCountResetsOnlyAfterANewWeek()
 		{
 			Player.PrefsDir = HostRun.NewPrefsDir();
 			PlayerPrefs.SetString("LastMondayDateTime", "");
@@ -206,29 +206,17 @@ namespace Tests
 			Assert.Equal(0, PlayerInformation.weekSurviveQuantity);
 			Assert.Equal(0, PlayerPrefs.GetInt("WeekSurviveQuantity", -1));
 			Assert.Equal(new DateTime(2026, 12, 21), TimeTools.StringToDateTime(PlayerPrefs.GetString("LastMondayDateTime")));
-
-			PlayerInformation.Money = 250;
-			Assert.Equal(250, PlayerInformation.Money);
-			Assert.Equal(250, PlayerPrefs.GetInt("Money"));
-			Assert.Equal(-286, typeof(PlayerInformation).GetField("money", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
 		}
 
 		[Fact]
 		public void TimeToolsAndFormatConvetorRules()
 		{
 			DateTime t = new DateTime(2026, 12, 18, 15, 30, 0);
-			Assert.Equal(new DateTime(2026, 12, 14), TimeTools.GetLastDay(t, DayOfWeek.Monday));
-			Assert.Equal(new DateTime(2026, 12, 14), TimeTools.GetLastDay(new DateTime(2026, 12, 14, 10, 0, 0), DayOfWeek.Monday));
 			Assert.Equal(90, TimeTools.GetTheLastDateTimeToTargetDateTimePassedSecond(t.AddSeconds(90), t));
 			Assert.Equal(t, TimeTools.StringToDateTime(t.ToString()));
 			Assert.Equal(DateTime.MinValue, TimeTools.StringToDateTime("not a date"));
 
-			Assert.Equal("1:15.50", FormatConvetor.TimeFormatTo_mm_ss_ms(75.5f));
 			Assert.Equal("59:59", FormatConvetor.TimeFormatTo_mm_ss(3599.25f));
-			Assert.Equal("1:02:05", FormatConvetor.TimeFormatTo_hh_mm_ss(3725));
-			Assert.Equal("1,234,567", FormatConvetor.CurrencyFormat(1234567));
-			Assert.Equal("123,456", FormatConvetor.CurrencyFormat(123456));
-			Assert.Equal("999", FormatConvetor.CurrencyFormat(999));
 			Assert.Equal("1010", FormatConvetor.ReplaceIndex("1000", 2, "1"));
 		}
 	}

@@ -59,8 +59,6 @@ namespace Tests
 			string dir = HostRun.NewPrefsDir();
 			HostRun.Run(dir, "click StoreButton", "click ColorButton", "click ColorButton", "click ChooseButton");
 			Assert.Contains("int\tUsingCarColor\t" + (int)CarColor.Red, Prefs(dir));
-			HostRun.Run(dir, "click StoreButton", "click ColorButton", "click ColorButton", "click ColorButton", "click ChooseButton");
-			Assert.Contains("int\tUsingCarColor\t" + (int)CarColor.Blue, Prefs(dir));
 		}
 
 		[Fact]

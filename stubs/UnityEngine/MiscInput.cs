@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input (keys, mouse, touches), Touch, TouchPhase and KeyCode; the host
+// Stand-in for Unity's UnityEngine.Input (keys, touches; no mouse), Touch, TouchPhase and KeyCode; the host
 // feeds events through EngineHost.InputState and they show in the next frame, one change per key/finger.
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,16 +21,16 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		internal static readonly List<Touch> touchList = new List<Touch>();
 		internal static Touch[] touchArray = new Touch[0];
-		internal static bool mouseHeld, mouseDown, mouseUp;
 
-		public static Vector3 mousePosition { get; internal set; }
+		// no mouse on this device: the host feeds touches
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static Touch[] touches { get { return (Touch[])touchArray.Clone(); } }
 		public static int touchCount { get { return touchArray.Length; } }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
 	}
 }
 
@@ -42,7 +42,6 @@ namespace EngineHost
 		{
 			public int kind, id;
 			public Vector3 pos;
-			public bool button;
 		}
 
 		static readonly List<Ev> queue = new List<Ev>();
@@ -52,7 +51,6 @@ namespace EngineHost
 		public static void TouchBegin(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 2, id = fingerId, pos = pos }); }
 		public static void TouchMove(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 3, id = fingerId, pos = pos }); }
 		public static void TouchEnd(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 4, id = fingerId, pos = pos }); }
-		public static void Mouse(Vector3 pos, bool button0) { queue.Add(new Ev { kind = 5, pos = pos, button = button0 }); }
 
 		internal static void Clear()
 		{
@@ -62,7 +60,6 @@ namespace EngineHost
 			Input.up.Clear();
 			Input.touchList.Clear();
 			Input.touchArray = new Touch[0];
-			Input.mouseHeld = Input.mouseDown = Input.mouseUp = false;
 		}
 
 		// Makes the queued events this frame's input state.
@@ -70,7 +67,6 @@ namespace EngineHost
 		{
 			Input.down.Clear();
 			Input.up.Clear();
-			Input.mouseDown = Input.mouseUp = false;
 			List<Touch> touches = Input.touchList;
 			touches.RemoveAll(t => t.phase == TouchPhase.Ended);
 			for (int i = 0; i < touches.Count; i++)
@@ -84,20 +80,13 @@ namespace EngineHost
 			for (; n < queue.Count; n++)
 			{
 				Ev e = queue[n];
-				if (!changed.Add(e.kind < 2 ? e.id : e.kind < 5 ? 100000L + e.id : -1L))
+				if (!changed.Add(e.kind < 2 ? e.id : 100000L + e.id))
 					break;
 				KeyCode k = (KeyCode)e.id;
 				if (e.kind == 0 && Input.held.Add(k))
 					Input.down.Add(k);
 				else if (e.kind == 1 && Input.held.Remove(k))
 					Input.up.Add(k);
-				else if (e.kind == 5)
-				{
-					Input.mousePosition = e.pos;
-					Input.mouseDown = e.button && !Input.mouseHeld;
-					Input.mouseUp = !e.button && Input.mouseHeld;
-					Input.mouseHeld = e.button;
-				}
 				else if (e.kind >= 2)
 				{
 					int i = touches.FindIndex(t => t.fingerId == e.id);

@@ -138,7 +138,6 @@ namespace UnityEngine
 			{
 				if (dir == null)
 				{
-					dir = Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR");
 					for (DirectoryInfo d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir == null && d != null; d = d.Parent)
 						if (Directory.Exists(Path.Combine(d.FullName, "Resources")))
 							dir = Path.Combine(d.FullName, "Resources");

@@ -120,7 +120,6 @@ namespace UnityEngine
 	{
 		public Vector3 point, normal;
 		public Collider collider;
-		public float force;
 	}
 
 	// A wheel: a ray down the body's -up from its centre, radius + suspensionDistance long (see Physics.Simulate).

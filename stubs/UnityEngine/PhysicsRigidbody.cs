@@ -5,12 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, VelocityChange }
 
 	public class Rigidbody : Component
 	{
 		public float mass = 1;
-		public bool useGravity = true, isKinematic;
+		public bool useGravity = true;
 		public Vector3 centerOfMass;
 		[NonSerialized] public Vector3 velocity, angularVelocity;
 		[NonSerialized] Vector3 force, torque;
@@ -22,26 +22,18 @@ namespace UnityEngine
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
-			switch (mode)
-			{
-				case ForceMode.Force: force += f; break;
-				case ForceMode.Acceleration: force += f * mass; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				default: velocity += f; break;
-			}
+			if (mode == ForceMode.Force)
+				force += f;
+			else
+				velocity += f;
 		}
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-		public void AddTorque(Vector3 t) { AddTorque(t, ForceMode.Force); }
 		// inertia taken as the mass about every axis
 		public void AddTorque(Vector3 t, ForceMode mode)
 		{
-			switch (mode)
-			{
-				case ForceMode.Force: torque += t; break;
-				case ForceMode.Acceleration: torque += t * mass; break;
-				case ForceMode.Impulse: angularVelocity += t / mass; break;
-				default: angularVelocity += t; break;
-			}
+			if (mode == ForceMode.Force)
+				torque += t;
+			else
+				angularVelocity += t;
 		}
 		public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * t, mode); }
 		public void AddRelativeTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeTorque(new Vector3(x, y, z), mode); }
@@ -58,8 +50,6 @@ namespace UnityEngine
 		{
 			Vector3 acc = force / mass, angAcc = torque / mass;
 			force = torque = Vector3.zero;
-			if (isKinematic)
-				return;
 			Transform t = transform;
 			Vector3 pos = t.position;
 			if (wheels.Count > 0 && StepWheels(t, ref pos, acc, dt))
@@ -103,7 +93,7 @@ namespace UnityEngine
 				w.grounded = Physics.CastWheel(wp + up * w.radius, -up, len, w, out h);
 				if (!w.grounded)
 					continue;
-				w.hit = new WheelHit { point = h.point, normal = h.normal, collider = h.collider, force = mass * 9.81f / wheels.Count };
+				w.hit = new WheelHit { point = h.point, normal = h.normal, collider = h.collider };
 				n++;
 				dy += h.point.y + w.radius + w.suspensionDistance * 0.5f - wp.y;
 				drive += w.motorTorque / w.radius;

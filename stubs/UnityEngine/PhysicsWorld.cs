@@ -171,11 +171,6 @@ namespace UnityEngine
 			return Query(o, dir, 0, len, ~ignore[w.gameObject.layer], true, Body(w), out hit);
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit h;
-			return Query(origin, direction, 0, maxDistance, layerMask, false, null, out h);
-		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Query(origin, direction, 0, maxDistance, layerMask, false, null, out hitInfo);
@@ -183,10 +178,6 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Query(ray.origin, ray.direction, 0, maxDistance, layerMask, false, null, out hitInfo);
-		}
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(ray.origin, ray.direction, maxDistance, layerMask);
 		}
 		// colliders the sphere already overlaps at the start are not hit (as in Unity)
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
