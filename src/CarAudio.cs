@@ -40,7 +40,8 @@ public class CarAudio : MonoBehaviour {
 
 	public void PlayerBrakeStop()
 	{
-		engine_AudioSource.Stop();
+		if(brake_AudioSource)
+			Destroy(brake_AudioSource);
 	}
 	
 	public void PlayerEngineStart()

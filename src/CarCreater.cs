@@ -32,6 +32,7 @@ public class CarCreater : MonoBehaviour
 	public void Reset()
 	{
 		CancelInvoke("InstantiateCar");
+		StopAllCoroutines();
 		isFrist = true;
 	}
 	

@@ -269,6 +269,8 @@ public class FireControlSystem:MonoBehaviour
 	private Vector3 TrajectoryComputation(Transform target, Transform firePoint, float targetVelocity, float bulletVelocity)
 	{
 		Vector3 result = Vector3.zero;
+		if(targetVelocity == 0)
+			return target.position;												//目標靜止, 無需提前量
 		Vector3 P = firePoint.position - target.position;									//位移
 		Vector3 PDirection = target.TransformDirection(Vector3.forward);
 		float theta = Vector3.Angle(P, PDirection);											//0度 ~ 180度

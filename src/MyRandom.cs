@@ -14,14 +14,14 @@ public class MyRandom : MonoBehaviour
         if (xOrZ == 0)
         {
             left_right = Random.Range(0, 2);
-            randomPoint.x += left_right == 0 ? Random.Range(minHalfOfCubeSide, maxHalfOfCubeSide + 1) : Random.Range(-minHalfOfCubeSide, -maxHalfOfCubeSide - 1);
-            randomPoint.z += Random.Range(-maxHalfOfCubeSide, maxHalfOfCubeSide + 1);
+            randomPoint.x += left_right == 0 ? Random.Range(minHalfOfCubeSide, maxHalfOfCubeSide) : Random.Range(-minHalfOfCubeSide, -maxHalfOfCubeSide);
+            randomPoint.z += Random.Range(-maxHalfOfCubeSide, maxHalfOfCubeSide);
         }
         else
         {
-            randomPoint.x += Random.Range(-maxHalfOfCubeSide, maxHalfOfCubeSide + 1);
+            randomPoint.x += Random.Range(-maxHalfOfCubeSide, maxHalfOfCubeSide);
             left_right = Random.Range(0, 2);
-            randomPoint.z += left_right == 0 ? Random.Range(minHalfOfCubeSide, maxHalfOfCubeSide + 1) : Random.Range(-minHalfOfCubeSide, -maxHalfOfCubeSide - 1);
+            randomPoint.z += left_right == 0 ? Random.Range(minHalfOfCubeSide, maxHalfOfCubeSide) : Random.Range(-minHalfOfCubeSide, -maxHalfOfCubeSide);
         }
         return randomPoint;
     }
@@ -31,8 +31,8 @@ public class MyRandom : MonoBehaviour
     /// </summary>
     public static Vector3 BetweenTwoSpheresRandomPoint2D(float minSphereRadius, float maxSphereRadius)
     {
-        Vector3 v3 = new Vector3(Random.Range(-1f, 1f + 0.1f), 0, Random.Range(-1f, 1f + 0.1f));
-        Vector3 v3_2 = v3.normalized * Random.Range(minSphereRadius, maxSphereRadius + 1);
+        Vector3 v3 = new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
+        Vector3 v3_2 = v3.normalized * Random.Range(minSphereRadius, maxSphereRadius);
         return v3_2;
     }
 
@@ -41,7 +41,7 @@ public class MyRandom : MonoBehaviour
     /// </summary>
     public static Vector3 SpheresSideRandomPoint2D(float radius)
     {
-        Vector3 v3 = new Vector3(Random.Range(-1f, 1f + 0.1f), 0, Random.Range(-1f, 1f + 0.1f));
+        Vector3 v3 = new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
         Vector3 v3_2 = v3.normalized * radius;
         return v3_2;
     }

@@ -15,10 +15,10 @@ public class PerlinNoise : MonoBehaviour
     void UpDown()
     {
         float height = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0.0f);
-        //如果当前状态是反向，就用1减去当前最小单位
+        //如果当前状态是反向，就用heightScale减去当前高度
         if (reverse)
         {
-            height = 1.0f - height;
+            height = heightScale - height;
         }
         //最终目的应该是当前的高度
         Vector3 pos = transform.position;

@@ -71,7 +71,7 @@ public class PersonSpeak : MonoBehaviour
 
     private void DelayPlay()
     {
-        AudioSource.PlayClipAtPoint(nowAudioClip, Vector3.zero);
+        AudioSource.PlayClipAtPoint(nowAudioClip, transform.position);
         Invoke("SpeakEnd", nowAudioClip.length);
     }
 }

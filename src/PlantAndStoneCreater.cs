@@ -94,6 +94,7 @@ public class PlantAndStoneCreater : MonoBehaviour {
 						RandomAngle (go);
 						RandomScale (1f, 1.5f, go);
 						transforms.Add (go.transform);
+						succee = true;
 						break;
 					case "Sandbeach":
 						go = Instantiate (sandbeach_Prefab [Random.Range (0, sandbeach_Prefab.Length)], hit.point, Quaternion.identity) as GameObject;

@@ -71,6 +71,9 @@ public class PlayerCreater : MonoBehaviour {
 					break;
 				}
 			}
+			if (!finish) {
+				randomPosition = new Vector3 (Random.Range (instantiateRangeX.x, instantiateRangeX.y), 100, Random.Range (instantiateRangeZ.x, instantiateRangeZ.y));
+			}
 			yield return null;
 		}
 		MoveCameraAndInstantiatePlayer (randomPosition);

@@ -4,13 +4,13 @@ public class QiPao : MonoBehaviour {
 	[SerializeField]
 	ParticleSystem particleSystem;
 	void OnTriggerEnter(Collider other){
-		if (other.attachedRigidbody.GetComponent<Car> ().id == 0) {
+		if (other.attachedRigidbody && other.attachedRigidbody.GetComponent<Car> () && other.attachedRigidbody.GetComponent<Car> ().id == 0) {
 			particleSystem.Play ();
 		}
 	}
 
 	void OnTriggerExit(Collider other){
-		if (other.attachedRigidbody.GetComponent<Car> ().id == 0) {
+		if (other.attachedRigidbody && other.attachedRigidbody.GetComponent<Car> () && other.attachedRigidbody.GetComponent<Car> ().id == 0) {
 			particleSystem.Stop ();
 		}
 	}

@@ -90,7 +90,7 @@ public class SimulationEventSystem : MonoBehaviour
 
         if (GameManager.gameState == GameState.Start)
         {
-            switch (Random.Range(0, 3))
+            switch (Random.Range(0, 4))
             {
                 case 0:
                     broadcastSystem.AddNewBroadcastMessage(GameBroadcastEventType.SurvivorBeKilledWithGunDown, string.Empty);//幸存者被流弹击死
@@ -108,7 +108,7 @@ public class SimulationEventSystem : MonoBehaviour
 
             }
         }
-        if (GameManager.leftSurvivorCount > 20)
+        if (GameManager.gameState == GameState.Start && GameManager.leftSurvivorCount > 20)
         {
             gameManager.SurvivorDie_Simulation();
             Invoke("SurvivorDie", Random.Range(15, 30));
@@ -121,7 +121,7 @@ public class SimulationEventSystem : MonoBehaviour
 
         if (GameManager.gameState == GameState.Start)
         {
-            switch (Random.Range(0, 3))
+            switch (Random.Range(0, 4))
             {
                 case 0:
                     broadcastSystem.AddNewBroadcastMessage(GameBroadcastEventType.SurvivorBeKilledWithGunDown, string.Empty);//幸存者被流弹击死

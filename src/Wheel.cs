@@ -195,6 +195,7 @@ public class Wheel : MonoBehaviour
                 nowTrail.transform.parent = null;
                 Destroy(nowTrail, 1);
             }
+            OnWhat_Old = OnSky;
         }
     }
 

@@ -37,7 +37,7 @@ namespace Tests
 			return GameObject.FindWithTag("Player").GetComponent<Car>();
 		}
 
-		// A rival that neither drives nor fires; its speedometer reads 1 (the player's lead aim divides by the target's speed).
+		// A rival that neither drives nor fires: it stands still, so the player's lead aim has no lead to take.
 		static Car Rival(Car player, Vector3 offset)
 		{
 			CarCreater creater = Object.FindObjectsOfType<CarCreater>()[0];
@@ -47,7 +47,6 @@ namespace Tests
 			car.GetComponent<AICarControl>().enabled = false;
 			car.GetComponentInChildren<FireControlSystem>().enabled = false;
 			car.GetComponent<SimpleCarController>().enabled = false;
-			car.GetComponent<SimpleCarController>().CurrentSpeed = 1;
 			return car;
 		}
 
@@ -81,6 +80,66 @@ namespace Tests
 			Assert.Equal((money + 1).ToString(), Find("Money").GetComponent<UILabel>().text);
 			Assert.Equal(99, GameManager.leftSurvivorCount);
 			Assert.Contains(Player.AllObjects(), g => g.name.StartsWith("ExplosionParticle"));
+		}
+
+		[Fact]
+		public void BrakeStopEndsOnlyTheBrakeLoopAndVoicesPlayWhereTheSpeakerStands()
+		{
+			Car player = Boot();
+			CarAudio audio = player.GetComponent<CarAudio>();
+			audio.PlayBrake();
+			audio.PlayerBrakeStop();
+			Player.Advance(0.1f);
+			Assert.DoesNotContain(player.GetComponentsInChildren<AudioSource>(), s => s.clip.name == "carBrake");
+			Assert.Contains(player.GetComponentsInChildren<AudioSource>(), s => s.clip.name == "carEngine" && s.isPlaying);
+			audio.PlayBrake();
+			Assert.Contains(player.GetComponentsInChildren<AudioSource>(), s => s.clip.name == "carBrake" && s.isPlaying);
+
+			Transform speaker = GameObject.FindWithTag("PersonSpeak").transform;
+			speaker.position = new Vector3(100, 5, 200);
+			speaker.GetComponent<PersonSpeak>().PlayNormal();
+			Player.Advance(0.6f);
+			Assert.Contains(Player.AllObjects(), g => g.name == "One shot audio" && g.GetComponent<AudioSource>().clip.name == "VoiceNormal"
+				&& g.transform.position == speaker.position);
+		}
+
+		[Fact]
+		public void PlayerSpawnSearchMovesOnFromAPointWithNoGround()
+		{
+			Boot();
+			Vector3? found = null;
+			Object.FindObjectsOfType<PlayerCreater>()[0].FindInstantiatePoint(new Vector3(5000, 0, 5000), p => found = p);
+			Player.Advance(5);
+			Assert.NotNull(found);
+			Assert.InRange(found.Value.x, 100, 2900);
+			Assert.InRange(found.Value.z, 100, 2900);
+		}
+
+		[Fact]
+		public void BubblesLetABodyThatIsNoCarPass()
+		{
+			Car player = Boot();
+			string logs = "";
+			Player.Log = s => logs += s + "\n";
+			try
+			{
+				GameObject bubbles = new GameObject("QiPao");
+				bubbles.AddComponent<SphereCollider>().isTrigger = true;
+				bubbles.AddComponent<QiPao>();
+				bubbles.transform.position = player.transform.position + new Vector3(0, 0, 30);
+				GameObject rocket = new GameObject("Rocket");
+				rocket.AddComponent<SphereCollider>();
+				rocket.AddComponent<Rigidbody>().useGravity = false;
+				rocket.transform.position = bubbles.transform.position;
+				Player.Advance(0.2f);
+				rocket.transform.position += new Vector3(0, 0, 10);
+				Player.Advance(0.2f);
+				Assert.DoesNotContain("error:", logs);
+			}
+			finally
+			{
+				Player.Log = System.Console.WriteLine;
+			}
 		}
 
 		[Fact]
