@@ -14,6 +14,7 @@ public class ChooseSystemLanguage : MonoBehaviour
             switch(Application.systemLanguage)
             {
                 case SystemLanguage.Chinese:
+                case SystemLanguage.ChineseSimplified:
                     Localization.language = "简体中文";
                     break;
                 default:

@@ -186,8 +186,8 @@ public class Flag:MonoBehaviour
 		}
 		else if(nowAngle > 90 && nowAngle < 90 + rectAngle2Half)
 		{
-			targetSideLength = Screen.width * 0.5f * Mathf.Tan((90f + rectAngle2Half - nowAngle) * Mathf.Deg2Rad);
-			nowScreenPosition = new Vector3(0, Screen.height * 0.5f - (Screen.height * 0.5f - targetSideLength), 0);
+			targetSideLength = Screen.width * 0.5f * Mathf.Tan((nowAngle - 90f) * Mathf.Deg2Rad);
+			nowScreenPosition = new Vector3(0, Screen.height * 0.5f - targetSideLength, 0);
 		}
 		else if(nowAngle > 90 + rectAngle2Half && nowAngle < 180)
 		{

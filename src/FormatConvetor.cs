@@ -63,11 +63,11 @@ public class FormatConvetor:MonoBehaviour
 	public static string CurrencyFormat(int num)
 	{
 		figureInsertCommaIndex = 0;
-		str = num.ToString();
+		str = Mathf.Abs(num).ToString();
 		int arraySize = Mathf.FloorToInt(str.Length / 3);
 
 		if(str.Length <= 3)
-			return str;
+			return (num < 0 ? "-" : "") + str;
 
 		if(str.Length % 3 == 0)
 			arraySize--;
@@ -76,7 +76,7 @@ public class FormatConvetor:MonoBehaviour
 
 		RecheckStringLength();
 
-	    return str;
+	    return (num < 0 ? "-" : "") + str;
 	}
 
 	private static void RecheckStringLength()

@@ -127,7 +127,7 @@ public class LDrag : MonoBehaviour
 					}
 				}
 			}
-			else if (Input.touches[i].phase == TouchPhase.Ended)
+			else if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
 			{
 				if (Input.touches[i].fingerId == slideTouchIDMark)
 				{
@@ -138,21 +138,21 @@ public class LDrag : MonoBehaviour
 						{
 							TensionX(slideTouchNowPosition.x, hit.point.x);
 						}
-						slideTouchIDMark = 99;
-						if (lDragController)
-						{
-							lDragController.isHorizontalDragging = false;
-						}
+					}
+					slideTouchIDMark = 99;
+					if (lDragController)
+					{
+						lDragController.isHorizontalDragging = false;
 					}
 					if (dragEffect == DragEffect.FastMove)
 					{
 						FastMove();
 					}
+					fingerExit = true;
+					touchMoving = false;
+					oldPosition = Vector3.zero;
+					ooldPosition = Vector3.zero;
 				}
-				fingerExit = true;
-				touchMoving = false;
-				oldPosition = Vector3.zero;
-				ooldPosition = Vector3.zero;
 			}
 		}
 	}
@@ -312,7 +312,7 @@ public class LDrag : MonoBehaviour
 					}
 				}
 			}
-			else if (Input.touches[i].phase == TouchPhase.Ended)
+			else if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
 			{
 				if (Input.touches[i].fingerId == slideTouchIDMark)
 				{
@@ -323,21 +323,21 @@ public class LDrag : MonoBehaviour
 						{
 							TensionY(slideTouchNowPosition.y, hit.point.y);
 						}
-						slideTouchIDMark = 99;
-						if (lDragController)
-						{
-							lDragController.isVerticalDragging = false;
-						}
+					}
+					slideTouchIDMark = 99;
+					if (lDragController)
+					{
+						lDragController.isVerticalDragging = false;
 					}
 					if (dragEffect == DragEffect.FastMove)
 					{
 						FastMove();
 					}
+					fingerExit = true;
+					touchMoving = false;
+					oldPosition = Vector3.zero;
+					ooldPosition = Vector3.zero;
 				}
-				fingerExit = true;
-				touchMoving = false;
-				oldPosition = Vector3.zero;
-				ooldPosition = Vector3.zero;
 			}
 		}
 	}
@@ -532,8 +532,8 @@ public class LDrag : MonoBehaviour
 
 	public void CalculateNowIndex()
 	{
-		nowIndex = Mathf.RoundToInt(movementTarget.localPosition.x / -separationDistance);
-		nowIndex = nowIndex < indexMin ? 0 : nowIndex > indexMax ? indexMax : nowIndex;
+		nowIndex = Mathf.RoundToInt((dragDirection == DragDirection.Vertical ? movementTarget.localPosition.y : movementTarget.localPosition.x) / -separationDistance);
+		nowIndex = nowIndex < indexMin ? indexMin : nowIndex > indexMax ? indexMax : nowIndex;
 
 		if (nowIndex != oldIndex)
 		{
@@ -548,7 +548,8 @@ public class LDrag : MonoBehaviour
 
 	public void LerpToCenter()
 	{
-		Vector3 position = new Vector3(nowIndex * -separationDistance, movementTarget.localPosition.y, movementTarget.localPosition.z);
+		Vector3 position = dragDirection == DragDirection.Vertical ? new Vector3(movementTarget.localPosition.x, nowIndex * -separationDistance, movementTarget.localPosition.z)
+			: new Vector3(nowIndex * -separationDistance, movementTarget.localPosition.y, movementTarget.localPosition.z);
 		movementTarget.localPosition = Vector3.Lerp(movementTarget.localPosition, position, Time.deltaTime * 5);
 	}
 
@@ -598,10 +599,10 @@ public class LDrag : MonoBehaviour
 				{
 					TensionX(slideTouchNowPosition.x, hit.point.x);
 				}
-				if (lDragController)
-				{
-					lDragController.isHorizontalDragging = false;
-				}
+			}
+			if (lDragController)
+			{
+				lDragController.isHorizontalDragging = false;
 			}
 			if (dragEffect == DragEffect.FastMove)
 			{
@@ -660,11 +661,11 @@ public class LDrag : MonoBehaviour
 				{
 					TensionY(slideTouchNowPosition.y, hit.point.y);
 				}
-				slideTouchIDMark = 99;
-				if (lDragController)
-				{
-					lDragController.isVerticalDragging = false;
-				}
+			}
+			slideTouchIDMark = 99;
+			if (lDragController)
+			{
+				lDragController.isVerticalDragging = false;
 			}
 			if (dragEffect == DragEffect.FastMove)
 			{

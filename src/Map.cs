@@ -108,7 +108,7 @@ public class Map : MonoBehaviour
         {
             Show();
         }
-        if (!wasInstantiated)
+        if (!wasInstantiated && gameObject.activeInHierarchy)
         {
             wasInstantiated = true;
             StartCoroutine(InstantiateObjs2(instantiateOneByOne));
@@ -121,7 +121,7 @@ public class Map : MonoBehaviour
         {
             Show();
         }
-        if (!wasInstantiated)
+        if (!wasInstantiated && gameObject.activeInHierarchy)
         {
             wasInstantiated = true;
             StartCoroutine(InstantiateObjs2(delegatePresetPlant, instantiateOneByOne));

@@ -70,7 +70,7 @@ public class PlayerCarControl : MonoBehaviour {
 					}
 				}
 			}		
-			else if (Input.touches[i].phase == TouchPhase.Ended)
+			else if (Input.touches[i].phase == TouchPhase.Ended || Input.touches[i].phase == TouchPhase.Canceled)
 			{
 				if (Input.touches[i].fingerId == leftTouchID)
 				{

@@ -28,10 +28,12 @@ public class WinLabel : MonoBehaviour {
                 break;
         }
         win_UILabel.text = string.Empty;
+        StopCoroutine("WinAnimation");
         StartCoroutine("WinAnimation");
     }
 
     public void Reset() {
+        StopCoroutine("WinAnimation");
         win_UILabel.text = string.Empty;
     }
 

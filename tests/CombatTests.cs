@@ -8,8 +8,9 @@ using Xunit;
 
 namespace Tests
 {
-	// Combat: auto-fire through the start; hits, kills, area damage, items, trees and the weapon/money rules on the
-	// real scene in this process (the player's car stands still before the match starts; rivals are placed by hand).
+	// Combat: auto-fire through the start; hits, kills, area damage, items, trees, the weapon/money rules and the car's
+	// sounds, spawn, steering and map tiles on the real scene in this process (the player's car stands still before
+	// the match starts; rivals are placed by hand).
 	[Collection("Engine")]
 	public class CombatTests
 	{
@@ -140,6 +141,42 @@ namespace Tests
 			{
 				Player.Log = System.Console.WriteLine;
 			}
+		}
+
+		[Fact]
+		public void ACanceledSteeringTouchLetsTheCarGoStraight()
+		{
+			Car player = Boot();
+			player.ActivePlayerControl();
+			SimpleCarController car = player.GetComponent<SimpleCarController>();
+			InputState.TouchBegin(0, new Vector2(100, 360));
+			Player.Advance(1);
+			Assert.True(car.CurrentSteerAngle < -1);
+			InputState.TouchCancel(0, new Vector2(100, 360));
+			Player.Advance(2);
+			Assert.Equal(0, car.CurrentSteerAngle, 1);
+		}
+
+		[Fact]
+		public void AHiddenMapBuildsItsTilesWhenShownAndHandsOnAtOnce()
+		{
+			Boot();
+			Map[] maps = new Map[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject m = new GameObject("FarMap");
+				m.transform.position = new Vector3(50000, 0, 50000);
+				maps[i] = m.AddComponent<Map>();
+				maps[i].prefabInstantiaInfos = new[] { new PrefabInstantiaInfo(Vector3.zero, Vector3.zero, Vector3.one, new GameObject("Tile"), m) };
+				maps[i].Hide();
+			}
+			maps[0].ResetCheckDistanceTime(false, true, false);
+			maps[0].ResetCheckDistanceTime(false, false, true);
+			Player.Frame();
+			Assert.Equal(1, maps[0].transform.childCount);
+			bool handedOn = false;
+			maps[1].ResetCheckDistanceTime(() => handedOn = true, false, false);
+			Assert.True(handedOn);
 		}
 
 		[Fact]

@@ -28,7 +28,8 @@ namespace Tests
 		[Fact]
 		public void BrowseShowsCoinsAndOneCarPerSwipe()
 		{
-			string o = HostRun.Run(HostRun.NewPrefsDir(), "click StoreButton", "drag -400", "drag -400", "drag 400");
+			string o = HostRun.Run(HostRun.NewPrefsDir(), "click StoreButton", "drag -400", "drag -400", "drag 400", "touch 640 360 began",
+				"touch -100000 360 ended", "drag -400");
 			Assert.Contains("label PlayerMoney: 0", Step(o, 1));
 			Assert.Contains("label CarName: Small 4x4", Step(o, 1));
 			Assert.Contains("label Hp1: 1", Step(o, 1));
@@ -39,6 +40,8 @@ namespace Tests
 			Assert.Contains("label CarName: Old Car", Step(o, 3));
 			Assert.Contains("label HitRate: 62%", Step(o, 3));
 			Assert.Contains("label CarName: Ice Cream Truck", Step(o, 4));
+			// A finger lifted off the drag plane lets the next swipe through.
+			Assert.Contains("label CarName: Old Car", Step(o, 7));
 			Assert.DoesNotContain("error:", o);
 		}
 
@@ -84,6 +87,15 @@ namespace Tests
 			return UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(a => a.clip != null && a.clip.name == clip);
 		}
 
+		// The store part of the scene, in this process.
+		static void LoadStore()
+		{
+			Player.PrefsDir = HostRun.NewPrefsDir();
+			Player.Reset();
+			SceneBuilder b = new SceneBuilder();
+			Player.LoadScene(() => { b.uiRoot = b.Obj("UIRoot"); typeof(SceneBuilder).GetMethod("CreateStore", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(b, null); });
+		}
+
 		// The hidden buy button's handlers, run in this process on the store part of the scene.
 		[Fact]
 		public void BuyHandlersPayByCoinsOrByTheBillingStandIn()
@@ -92,10 +104,7 @@ namespace Tests
 			Player.Log = s => logs += s + "\n";
 			try
 			{
-				Player.PrefsDir = HostRun.NewPrefsDir();
-				Player.Reset();
-				SceneBuilder b = new SceneBuilder();
-				Player.LoadScene(() => { b.uiRoot = b.Obj("UIRoot"); typeof(SceneBuilder).GetMethod("CreateStore", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(b, null); });
+				LoadStore();
 				CarsStoreMenu store = Find("CarsStoreMenu").GetComponent<CarsStoreMenu>();
 				PlayerInformation.Money = 500;
 				PlayerInformation.ownCars = "1000000000000000000000000000000000000000";
@@ -132,17 +141,60 @@ namespace Tests
 		}
 
 		// A one-finger swipe to the next car, as the start's "drag -400".
-		static void Swipe()
+		static void Swipe(int finger = 0)
 		{
-			InputState.TouchBegin(0, new Vector2(840, 360));
+			InputState.TouchBegin(finger, new Vector2(840, 360));
 			Player.Frame();
 			for (int i = 1; i <= 10; i++)
 			{
-				InputState.TouchMove(0, new Vector2(840 - 40 * i, 360));
+				InputState.TouchMove(finger, new Vector2(840 - 40 * i, 360));
 				Player.Frame();
 			}
-			InputState.TouchEnd(0, new Vector2(440, 360));
+			InputState.TouchEnd(finger, new Vector2(440, 360));
 			Player.Advance(0.5f);
+		}
+
+		[Fact]
+		public void DragLetsGoOfACanceledFingerOrOneLiftedOffThePlaneAndPagesVertically()
+		{
+			LoadStore();
+			try
+			{
+				Find("CarsStoreMenu").GetComponent<CarsStoreMenu>().OpenMenu();
+				Player.Frame();
+				LDrag drag = Find("LDrag").GetComponent<LDrag>();
+				InputState.TouchBegin(0, new Vector2(840, 360));
+				Player.Frame();
+				InputState.TouchCancel(0, new Vector2(840, 360));
+				Player.Frame();
+				Swipe(1);
+				Assert.Equal(1, drag.nowIndex);
+
+				SceneBuilder.Set(drag, "dragDirection", DragDirection.Vertical);
+				SceneBuilder.Set(drag, "dragEffect", DragEffect.InertiaAndSpringAndCenter);
+				SceneBuilder.Set(drag, "min", -63f);
+				Transform cars = Find("Cars").transform;
+				cars.localPosition = Vector3.zero;
+				InputState.TouchBegin(2, new Vector2(640, 360));
+				Player.Frame();
+				InputState.TouchEnd(2, new Vector2(640, -100000));
+				Player.Frame();
+				InputState.TouchBegin(3, new Vector2(640, 600));
+				Player.Frame();
+				for (int i = 1; i <= 10; i++)
+				{
+					InputState.TouchMove(3, new Vector2(640, 600 - 47 * i));
+					Player.Frame();
+				}
+				InputState.TouchEnd(3, new Vector2(640, 130));
+				Player.Advance(4);
+				Assert.InRange(drag.nowIndex, 1, 21);
+				Assert.Equal(-3 * drag.nowIndex, cars.localPosition.y, 1);
+			}
+			finally
+			{
+				Player.Reset();
+			}
 		}
 
 		[Fact]

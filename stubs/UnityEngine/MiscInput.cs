@@ -51,6 +51,7 @@ namespace EngineHost
 		public static void TouchBegin(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 2, id = fingerId, pos = pos }); }
 		public static void TouchMove(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 3, id = fingerId, pos = pos }); }
 		public static void TouchEnd(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 4, id = fingerId, pos = pos }); }
+		public static void TouchCancel(int fingerId, Vector2 pos) { queue.Add(new Ev { kind = 5, id = fingerId, pos = pos }); }
 
 		internal static void Clear()
 		{
@@ -68,7 +69,7 @@ namespace EngineHost
 			Input.down.Clear();
 			Input.up.Clear();
 			List<Touch> touches = Input.touchList;
-			touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
 			for (int i = 0; i < touches.Count; i++)
 			{
 				Touch t = touches[i];
@@ -96,7 +97,7 @@ namespace EngineHost
 					{
 						Touch t = touches[i];
 						t.position = e.pos;
-						t.phase = e.kind == 3 ? TouchPhase.Moved : TouchPhase.Ended;
+						t.phase = e.kind == 3 ? TouchPhase.Moved : e.kind == 4 ? TouchPhase.Ended : TouchPhase.Canceled;
 						touches[i] = t;
 					}
 				}

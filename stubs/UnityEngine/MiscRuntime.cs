@@ -27,7 +27,7 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
-	public enum SystemLanguage { Chinese = 6, English = 10 }
+	public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40 }
 
 	public static class Application
 	{
@@ -37,7 +37,11 @@ namespace UnityEngine
 
 		public static SystemLanguage systemLanguage
 		{
-			get { return (Environment.GetEnvironmentVariable("LANG") ?? "").StartsWith("zh") ? SystemLanguage.Chinese : SystemLanguage.English; }
+			get
+			{
+				string lang = Environment.GetEnvironmentVariable("LANG") ?? "";
+				return lang.StartsWith("zh_CN") ? SystemLanguage.ChineseSimplified : lang.StartsWith("zh") ? SystemLanguage.Chinese : SystemLanguage.English;
+			}
 		}
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
