@@ -23,7 +23,7 @@ public class Car : MonoBehaviour
 	private SimpleCarController simpleCarController;
 	private PersonSpeak personSpeak;
 
-	public void Initialize(bool isAI, float hitRate)
+	public void Initialize(bool isAI, int hitRate)
 	{
 		this.isAI = isAI;
 		gameManager = GameObject.FindWithTag("GameManager").GetComponent<GameManager>();
@@ -36,7 +36,7 @@ public class Car : MonoBehaviour
 		id = gameManager.GetID(!isAI);
 		hp = maxHp;
 		carUIs.InstantiateHpUI(hpNumberPerLayer, maxHp);
-		fireControlSystem.Initialize_BYOWeapon(id, isAI, (int)hitRate);
+		fireControlSystem.Initialize_BYOWeapon(id, isAI, hitRate);
 
 		if(isAI)
 			GetComponent<AICarControl>().enabled = true;

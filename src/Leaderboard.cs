@@ -112,14 +112,14 @@ public class Leaderboard : MonoBehaviour
 			newPlayerInfo.transform.localPosition = new Vector3(0, i * -74.5f, 0);
 			newPlayerInfo.transform.localScale = Vector3.one;
 
-			if (PlayerInformation.GetPlayerNetworkID() == info[1].ToString())
+			if (PlayerInformation.GetPlayerNetworkID() == info[1])
 			{
-				newPlayerInfo.GetComponent<LeaderboardPlayerInfo>().Initialize(info[0].ToString(), info[2].ToString(), true);
-				playerNum = info[0].ToString();
+				newPlayerInfo.GetComponent<LeaderboardPlayerInfo>().Initialize(info[0], info[2], true);
+				playerNum = info[0];
 			}
 			else
 			{
-				newPlayerInfo.GetComponent<LeaderboardPlayerInfo>().Initialize(info[0].ToString(), info[2].ToString(), false);
+				newPlayerInfo.GetComponent<LeaderboardPlayerInfo>().Initialize(info[0], info[2], false);
 			}
 		}
 	}

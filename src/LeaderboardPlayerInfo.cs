@@ -33,11 +33,11 @@ public class LeaderboardPlayerInfo : MonoBehaviour
         else
         {
 
-            num_UILabel.text = num.ToString();
+            num_UILabel.text = num;
             num_UILabel.gameObject.SetActive(true);
         }
 
-        count_UILabel.text = count.ToString();
+        count_UILabel.text = count;
         count_UILabel.gameObject.SetActive(true);
 
         if(isMine)
@@ -85,7 +85,7 @@ public class LeaderboardPlayerInfo : MonoBehaviour
         label_UILabel.gameObject.SetActive(false);
         label_UILabel.gameObject.SetActive(true);
 
-        count_UILabel.text = count.ToString();
+        count_UILabel.text = count;
         count_UILabel.gameObject.SetActive(true);
 
         if (isMine)

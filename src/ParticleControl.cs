@@ -20,7 +20,7 @@ public class ParticleControl : MonoBehaviour
 
     public void DelayRecycle()
     {
-        Invoke("Recycle", (float)duration);
+        Invoke("Recycle", duration);
     }
 
     public void Recycle()

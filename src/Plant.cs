@@ -47,7 +47,7 @@ public class Plant : MonoBehaviour
         }
         else
         {
-            Destroy((GameObject)Instantiate(particle, transform.position, Quaternion.Euler(particle.transform.eulerAngles)), 2);
+            Destroy(Instantiate(particle, transform.position, Quaternion.Euler(particle.transform.eulerAngles)), 2);
         }
 
         AudioManager.PlayAudioClip_OneShotAsChild(crashSound, transform, 20f, 0.75f, 1f);

@@ -46,7 +46,7 @@ public class PlayerCreater : MonoBehaviour {
 		position.y+=1;
 		GameObject instance = Instantiate (car_Prefabs [PlayerInformation.usingCarIndex], position, Quaternion.identity) as GameObject;
 		nowCar = instance.GetComponent<Car> ();
-		nowCar.Initialize (false, 100f);
+		nowCar.Initialize (false, 100);
 	}
 
 	public void FindInstantiatePoint(Vector3 centerPosition, GameResetSystem.DelegateMoveCameraAndInstantiatePlayer MoveCameraAndInstantiatePlayer){

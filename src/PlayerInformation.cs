@@ -127,7 +127,7 @@ public class PlayerInformation : MonoBehaviour {
 			tmpDateTime = TimeTools.GetLastDay (todayDateTime, DayOfWeek.Monday);
 			PlayerPrefs.SetString ("LastMondayDateTime", tmpDateTime.ToString());
 		} else {
-			tmpDateTime = TimeTools.StringToDateTime (tmpDateTimeString.ToString());
+			tmpDateTime = TimeTools.StringToDateTime (tmpDateTimeString);
 		}
 		int tmpInt = (todayDateTime - tmpDateTime).Days;
 		if (tmpInt >= 7) {//如果超过或等于7天，set新的LastMonday，设每周记录为0

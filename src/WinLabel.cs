@@ -41,7 +41,7 @@ public class WinLabel : MonoBehaviour {
         yield return new WaitForSeconds(1);
 
         for (int i = 0; i < text.Length; i++) {
-            win_UILabel.text += text[i].ToString();
+            win_UILabel.text += text[i];
             PlaySound();
             // The three English entries appear at 1, 1.5 and 2 s.
             yield return new WaitForSeconds(0.5f);
