@@ -159,9 +159,8 @@ public class Flag:MonoBehaviour
 	{
 		Vector3 point1 = WorldToUI(myTransform.position);
 		Vector3 point2 = point1 - new Vector3(0, 1000f, 0);
-		Vector3 vector1 = Vector3.up;
 
-		nowAngle = SignedAngleBetween(vector1, point2, Vector3.forward);
+		nowAngle = SignedAngleBetween(Vector3.up, point2, Vector3.forward);
 		flagUITransform.eulerAngles = new Vector3(0, 0, nowAngle);
 	}
 
@@ -215,8 +214,7 @@ public class Flag:MonoBehaviour
 			nowScreenPosition = new Vector3(Screen.width * 0.5f + targetSideLength, Screen.height, 0);
 		}
 
-		Vector3 tmp = nguiCamera.ScreenToWorldPoint(nowScreenPosition);
-		flagUITransform.position = tmp;
+		flagUITransform.position = nguiCamera.ScreenToWorldPoint(nowScreenPosition);
 	}
 
 	//---------------------

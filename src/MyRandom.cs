@@ -32,8 +32,7 @@ public class MyRandom : MonoBehaviour
     public static Vector3 BetweenTwoSpheresRandomPoint2D(float minSphereRadius, float maxSphereRadius)
     {
         Vector3 v3 = new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
-        Vector3 v3_2 = v3.normalized * Random.Range(minSphereRadius, maxSphereRadius);
-        return v3_2;
+        return v3.normalized * Random.Range(minSphereRadius, maxSphereRadius);
     }
 
     /// <summary>
@@ -42,7 +41,6 @@ public class MyRandom : MonoBehaviour
     public static Vector3 SpheresSideRandomPoint2D(float radius)
     {
         Vector3 v3 = new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f));
-        Vector3 v3_2 = v3.normalized * radius;
-        return v3_2;
+        return v3.normalized * radius;
     }
 }

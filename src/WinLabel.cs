@@ -14,9 +14,6 @@ public class WinLabel : MonoBehaviour {
     [SerializeField]
     private AudioClip sound;
 
-    public WinLabel() {
-    }
-
     public void Active() {
         // Any other language keeps the serialized text array.
         switch (Localization.language) {
