@@ -136,7 +136,7 @@ public class CarCreater : MonoBehaviour
 					}
 					else if(randomNum >= 98 && randomNum <= 100)
 					{
-						carNum = UnityEngine.Random.Range(cars.Length - 3, cars.Length) - 0;//0.03
+						carNum = UnityEngine.Random.Range(cars.Length - 3, cars.Length);//0.03
 					}
 				}
 				else if(GameManager.leftSurvivorCount >= 20)
@@ -159,7 +159,7 @@ public class CarCreater : MonoBehaviour
 					}
 					else if(randomNum >= 91 && randomNum <= 100)
 					{
-						carNum = UnityEngine.Random.Range(cars.Length - 3, cars.Length) - 0;//0.1
+						carNum = UnityEngine.Random.Range(cars.Length - 3, cars.Length);//0.1
 					}
 				}
 				else
@@ -178,7 +178,7 @@ public class CarCreater : MonoBehaviour
 					}
 					else if(randomNum >= 81 && randomNum <= 100)
 					{
-						carNum = UnityEngine.Random.Range(cars.Length - 3, cars.Length) - 0;//0.20
+						carNum = UnityEngine.Random.Range(cars.Length - 3, cars.Length);//0.20
 					}
 				}
 

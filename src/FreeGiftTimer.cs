@@ -93,6 +93,6 @@ public class FreeGiftTimer:MonoBehaviour
 	public void CalculateTheLastGotFreeGiftDateTime()
 	{
 		PlayerInformation.SetFreeGiftTime(lastGotDateTime.AddSeconds(Mathf.Abs(leftSecond)).ToString());
-		leftSecond = 10800;
+		leftSecond = PlayerInformation.nextFreeGiftNeedSecond;
 	}
 }

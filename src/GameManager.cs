@@ -315,7 +315,7 @@ public class GameManager : MonoBehaviour
 	//返回游戏主菜单
 	public void ResetGame()
 	{
-		if(gameScore <= 80f && rateWindow.IsShow())
+		if(gameScore <= 80 && rateWindow.IsShow())
 		{
 			gameOverMenu.CloseMenu();
 			rateWindow.OpenMenu();

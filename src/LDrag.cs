@@ -243,18 +243,18 @@ public class LDrag : MonoBehaviour
 			}
 			else
 			{
-				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0f + Mathf.Abs(slideTensionL)));
+				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / Mathf.Abs(slideTensionL));
 			}
 		}
 
 		else if (dragEffect == DragEffect.InertiaAndSpring)
 		{
-			slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0f + Mathf.Abs(slideTensionL)));
+			slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / Mathf.Abs(slideTensionL));
 		}
 
 		else if (dragEffect == DragEffect.InertiaAndSpringAndCenter)
 		{
-			slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0f + Mathf.Abs(slideTensionL)));
+			slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / Mathf.Abs(slideTensionL));
 			if (fingerExit)
 			{
 				if (Mathf.Abs(slideTensionL) < lerpToCenterMinSlideTensionL)
@@ -428,18 +428,18 @@ public class LDrag : MonoBehaviour
 			}
 			else
 			{
-				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0f + Mathf.Abs(slideTensionL)));
+				slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / Mathf.Abs(slideTensionL));
 			}
 		}
 
 		else if (dragEffect == DragEffect.InertiaAndSpring)
 		{
-			slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0f + Mathf.Abs(slideTensionL)));
+			slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / Mathf.Abs(slideTensionL));
 		}
 
 		else if (dragEffect == DragEffect.InertiaAndSpringAndCenter)
 		{
-			slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / (0f + Mathf.Abs(slideTensionL)));
+			slideTensionL = Mathf.Lerp(slideTensionL, 0, inertiaAttenuationSpeed * Time.deltaTime / Mathf.Abs(slideTensionL));
 			if (fingerExit)
 			{
 				if (Mathf.Abs(slideTensionL) < lerpToCenterMinSlideTensionL)
