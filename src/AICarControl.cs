@@ -96,25 +96,25 @@ public class AICarControl : MonoBehaviour {
 		if (target)
 		{
 			//目标是否在左边
-			bool iftLeft = false;
+			bool isTargetLeft = false;
 			//计算当前朝向和目标朝向的夹角
 			float angle = Vector3.Angle(myTransform.forward, target.position - myTransform.position);
 			
 			//计算目标位置是在汽车的左边还是右边
 			if (myTransform.InverseTransformPoint(target.position).x < 0)
 			{
-				iftLeft = true;
+				isTargetLeft = true;
 			}
 			else
 			{
-				iftLeft = false;
+				isTargetLeft = false;
 			}
 			
 			//大于20度则进行转向
 			if (angle > 20)
 			{
 				reactionTime = 0;
-				if (iftLeft)
+				if (isTargetLeft)
 				{
 					turnLeft = true;
 				}

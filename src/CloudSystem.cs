@@ -28,13 +28,13 @@ public class CloudSystem : MonoBehaviour
 
     public void PersetInstantiateCloud()
     {
-        Vector3 newRoadPosition = new Vector3(Random.Range(-90, 91), 40, Random.Range(-90, 91)) + gameCamera.position;
-        newRoadPosition.y = 40;
+        Vector3 newCloudPosition = new Vector3(Random.Range(-90, 91), 40, Random.Range(-90, 91)) + gameCamera.position;
+        newCloudPosition.y = 40;
 
         for (int i = 0; i < clouds.Count; i++)
         {
             //角落距离小于70，离开
-            if ((clouds[i].position - newRoadPosition).sqrMagnitude < 4900)
+            if ((clouds[i].position - newCloudPosition).sqrMagnitude < 4900)
             {
                 return;
             }
@@ -42,29 +42,29 @@ public class CloudSystem : MonoBehaviour
 
        
 
-        newRoadPosition.x -= 30;
-        newRoadPosition.z -= 30;
+        newCloudPosition.x -= 30;
+        newCloudPosition.z -= 30;
 
-        GameObject newRoad = Instantiate(cloudPrefabs[Random.Range(0, cloudPrefabs.Length)],
-                newRoadPosition,
+        GameObject newCloud = Instantiate(cloudPrefabs[Random.Range(0, cloudPrefabs.Length)],
+                newCloudPosition,
                 Quaternion.Euler(new Vector3(0, Random.Range(0, 360), 0))) as GameObject;
 
-        newRoad.GetComponent<Cloud>().Active(2);
+        newCloud.GetComponent<Cloud>().Active(2);
         //加入管理列表
-        clouds.Add(newRoad.transform);
+        clouds.Add(newCloud.transform);
     }
 	
 	public void InstantiateCloud ()
     {
         if (clouds.Count < maxCount)
         {
-            Vector3 newRoadPosition = MyRandom.BetweenTwoSpheresRandomPoint2D(90, 300) + gameCamera.position ;
-            newRoadPosition.y = 40;
+            Vector3 newCloudPosition = MyRandom.BetweenTwoSpheresRandomPoint2D(90, 300) + gameCamera.position ;
+            newCloudPosition.y = 40;
 
             for (int i = 0; i < clouds.Count; i++)
             {
                 //角落距离小于70，离开
-                if ((clouds[i].position - newRoadPosition).sqrMagnitude < 4900)
+                if ((clouds[i].position - newCloudPosition).sqrMagnitude < 4900)
                 {
                     return;
                 }
@@ -72,16 +72,16 @@ public class CloudSystem : MonoBehaviour
 
 
 
-            newRoadPosition.x -= 30;
-            newRoadPosition.z -= 30;
+            newCloudPosition.x -= 30;
+            newCloudPosition.z -= 30;
 
-            GameObject newRoad = Instantiate(cloudPrefabs[Random.Range(0, cloudPrefabs.Length)],
-                    newRoadPosition,
+            GameObject newCloud = Instantiate(cloudPrefabs[Random.Range(0, cloudPrefabs.Length)],
+                    newCloudPosition,
                     Quaternion.Euler(new Vector3(0, Random.Range(0, 360), 0))) as GameObject;
 
-            newRoad.GetComponent<Cloud>().Active(2);
+            newCloud.GetComponent<Cloud>().Active(2);
             //加入管理列表
-            clouds.Add(newRoad.transform);
+            clouds.Add(newCloud.transform);
         }
     }
 

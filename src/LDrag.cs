@@ -553,7 +553,7 @@ public class LDrag : MonoBehaviour
 		movementTarget.localPosition = Vector3.Lerp(movementTarget.localPosition, position, Time.deltaTime * 5);
 	}
 
-	void MouseDraw_Horizontal()
+	void MouseDrag_Horizontal()
 	{
 		if (Input.GetMouseButtonDown(0))
 		{
@@ -615,7 +615,7 @@ public class LDrag : MonoBehaviour
 		}
 	}
 
-	void MouseDraw_Vertical()
+	void MouseDrag_Vertical()
 	{
 		if (Input.GetMouseButtonDown(0))
 		{

@@ -120,19 +120,19 @@ public class PlayerInformation : MonoBehaviour {
 	}
 
 	public static void SetLastMondayDateTime(DateTime todayDateTime){
-		string tmpDateTimeString = PlayerPrefs.GetString ("LastMondayDateTime", string.Empty);
+		string lastMondayDateTimeString = PlayerPrefs.GetString ("LastMondayDateTime", string.Empty);
 		todayDateTime = TimeTools.StringToDateTime (todayDateTime.ToShortDateString ());
-		DateTime tmpDateTime;
-		if (tmpDateTimeString == string.Empty) {
-			tmpDateTime = TimeTools.GetLastDay (todayDateTime, DayOfWeek.Monday);
-			PlayerPrefs.SetString ("LastMondayDateTime", tmpDateTime.ToString());
+		DateTime lastMondayDateTime;
+		if (lastMondayDateTimeString == string.Empty) {
+			lastMondayDateTime = TimeTools.GetLastDay (todayDateTime, DayOfWeek.Monday);
+			PlayerPrefs.SetString ("LastMondayDateTime", lastMondayDateTime.ToString());
 		} else {
-			tmpDateTime = TimeTools.StringToDateTime (tmpDateTimeString);
+			lastMondayDateTime = TimeTools.StringToDateTime (lastMondayDateTimeString);
 		}
-		int tmpInt = (todayDateTime - tmpDateTime).Days;
-		if (tmpInt >= 7) {//如果超过或等于7天，set新的LastMonday，设每周记录为0
-			tmpDateTime = TimeTools.GetLastDay (todayDateTime, DayOfWeek.Monday);
-			PlayerPrefs.SetString ("LastMondayDateTime", tmpDateTime.ToString ());
+		int passedDays = (todayDateTime - lastMondayDateTime).Days;
+		if (passedDays >= 7) {//如果超过或等于7天，set新的LastMonday，设每周记录为0
+			lastMondayDateTime = TimeTools.GetLastDay (todayDateTime, DayOfWeek.Monday);
+			PlayerPrefs.SetString ("LastMondayDateTime", lastMondayDateTime.ToString ());
 			weekSurviveQuantity = 0;
 			PlayerPrefs.SetInt ("WeekSurviveQuantity", weekSurviveQuantity);
 		}

@@ -271,24 +271,24 @@ public class Wheel : MonoBehaviour
 				if (isGrounded)
 				{
 					ShowWheelTrail();
-					PlayBreakSound();
+					PlayBrakeSound();
 				}
 				else
 				{
 					BreakWheelTrail();
-					StopBreakSound();
+					StopBrakeSound();
 				}
 			}
 			else
 			{
 				BreakWheelTrail();
-				StopBreakSound();
+				StopBrakeSound();
 			}
 		}
 		else
 		{
 			BreakWheelTrail();
-			StopBreakSound();
+			StopBrakeSound();
 		}
 	}
 
@@ -314,7 +314,7 @@ public class Wheel : MonoBehaviour
 	}
 	
 	//播放刹车声音
-	void PlayBreakSound()
+	void PlayBrakeSound()
 	{
 		if (brakeSound && !brake_AudioSource)
 		{
@@ -323,7 +323,7 @@ public class Wheel : MonoBehaviour
 	}
 
 	//停止刹车声音
-	void StopBreakSound()
+	void StopBrakeSound()
 	{
 		if (brake_AudioSource)
 		{
@@ -335,6 +335,6 @@ public class Wheel : MonoBehaviour
 	public void BeDestroy()
 	{
 		BreakWheelTrail();
-		StopBreakSound();
+		StopBrakeSound();
  	}
 }
